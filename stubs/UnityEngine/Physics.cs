@@ -132,7 +132,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static HashSet<(Rigidbody, Collider)> touching = new HashSet<(Rigidbody, Collider)>();
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
@@ -153,7 +153,7 @@ namespace UnityEngine
         }
 
         // After the bodies move, trigger colliders tell both sides of every overlap, and a body
-        // hears OnCollisionEnter for each collider it has just begun to overlap.
+        // hears OnCollisionEnter for each pair of colliders that has just begun to overlap.
         internal static void Step()
         {
             foreach (Rigidbody rb in Engine.Live().SelectMany(g => g.GetComponents<Rigidbody>()).ToArray())
@@ -161,7 +161,7 @@ namespace UnityEngine
                 rb.Step();
             }
             Collider[] colliders = Colliders().ToArray();
-            var now = new HashSet<(Rigidbody, Collider)>();
+            var now = new HashSet<(Collider, Collider)>();
             foreach (Collider a in colliders)
             {
                 foreach (Collider b in colliders)
@@ -175,7 +175,7 @@ namespace UnityEngine
                     {
                         Engine.Send(a.gameObject, "OnTriggerStay", b);
                     }
-                    else if (body != null && now.Add((body, b)) && !touching.Contains((body, b)))
+                    else if (body != null && now.Add((a, b)) && !touching.Contains((a, b)))
                     {
                         Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = point } } });
                     }
