@@ -48,7 +48,7 @@ public static class Game
                 Show();
                 return;
             case "type":
-                GameObject.Find("TextMeshPro - InputField").GetComponent<TMP_InputField>().text = rest;
+                Engine.Guard(() => GameObject.Find("TextMeshPro - InputField").GetComponent<TMP_InputField>().text = rest);
                 return;
             case "press":
                 Engine.Guard(() => GameObject.Find(rest).GetComponent<Mouseover>().Mousedown());

@@ -159,6 +159,8 @@ namespace UnityEngine
             {
                 // A RectTransform takes the place of the plain Transform, as in Unity.
                 t.localPosition = transform.localPosition;
+                t.localEulerAngles = transform.localEulerAngles;
+                t.localScale = transform.localScale;
                 components[0] = t;
                 t.gameObject = this;
                 return component;
