@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using TMPro;
 using UnityEngine;
@@ -54,7 +55,7 @@ public class WorkshopTests : Play
     public void BurstersSnapOntoTheNearestCellEdge(float x, float y, float snappedX, float snappedY)
     {
         Start("workshop");
-        string at = x + "," + y;
+        string at = FormattableString.Invariant($"{x},{y}");
         Run("Mouse0 14,-6", "Mouse0 " + at, at);
         Assert.Equal(new Vector3(snappedX, snappedY, -0.75f), Find("BursterCube").transform.position);
     }

@@ -41,6 +41,7 @@ namespace UnityEngine
         public static void Boot(int index)
         {
             objects.ForEach(g => g.kept = false);
+            doomed.Clear();
             quitting = false;
             Input.Feed(new KeyCode[0], Vector3.zero, 0);
             Input.Feed(new KeyCode[0], Vector3.zero, 0);
