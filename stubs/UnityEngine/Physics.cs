@@ -164,9 +164,9 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider a in colliders)
             {
+                Rigidbody body = a.Body;
                 foreach (Collider b in colliders)
                 {
-                    Rigidbody body = a.Body;
                     if (a == b || (body != null && body == b.Body) || !Overlap(a, b, out Vector3 point))
                     {
                         continue;
@@ -175,9 +175,13 @@ namespace UnityEngine
                     {
                         Engine.Send(a.gameObject, "OnTriggerStay", b);
                     }
-                    else if (body != null && now.Add((a, b)) && !touching.Contains((a, b)))
+                    else if (body != null)
                     {
-                        Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = point } } });
+                        now.Add((a, b));
+                        if (!touching.Contains((a, b)))
+                        {
+                            Engine.Send(body.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = point } } });
+                        }
                     }
                 }
             }
