@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -34,6 +35,8 @@ public static class Game
     /// <summary>Loads a scene by build index or name.</summary>
     public static void Start(string scene)
     {
+        // A player build ships an empty SavedRockets folder beside the player.
+        Directory.CreateDirectory("SavedRockets");
         Engine.Boot(int.TryParse(scene, out int index) ? index : Array.IndexOf(Scenes.Names, scene));
     }
 

@@ -37,6 +37,7 @@ public static class Scenes
         GameObject controller = Make("Controller");
         controller.AddComponent<AudioSource>();
         var workshop = controller.AddComponent<BuilderWorkshopController>();
+        workshop.hullX = workshop.lightHullX = workshop.thrusterX = workshop.bursterX = 99;
         workshop.audioClips = Clips("place", "arrow", "delete", "trash", "save", "clear", "error");
         workshop.hullCubePrefab = Block("HullCube Prefab", false, true);
         workshop.lightHullCubePrefab = Block("LightHullCube Prefab", false, true);

@@ -3,6 +3,7 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.SceneManagement;
 using System.IO;
+using System.Globalization;
 
 public class BuilderWorkshopController : MonoBehaviour
 {
@@ -54,8 +55,6 @@ public class BuilderWorkshopController : MonoBehaviour
 
         newPickupTimer = 0;
 
-        // On macOS players folderPath stays unset, so save and load paths start with the rocket
-        // name alone.
         switch (Application.platform)
         {
             case RuntimePlatform.OSXEditor:
@@ -63,9 +62,9 @@ public class BuilderWorkshopController : MonoBehaviour
                 folderPath = Application.dataPath + "/../Builds/SavedRockets/" ;
                 break;
             case RuntimePlatform.WindowsPlayer:
-                folderPath = Application.dataPath + "/../SavedRockets/" ;
-                break;
             case RuntimePlatform.OSXPlayer:
+            case RuntimePlatform.LinuxPlayer:
+                folderPath = Application.dataPath + "/../SavedRockets/" ;
                 break;
         }
 
@@ -392,10 +391,9 @@ public class BuilderWorkshopController : MonoBehaviour
                     rotation = go.transform.GetChild (1).GetComponent<ArrowKeyEditor> ().arrowSetting;
                     break;
             }
-            // Line format: type(name);x,y!arrow, where arrow is -1 for hull blocks. Uses the
-            // current culture's number format, so a culture that writes ',' as the decimal mark
-            // breaks the parsing in LoadRocket.
-            writer.WriteLine(type + '(' + go.name + ");" + go.transform.position.x + ','+ go.transform.position.y + '!' + rotation);
+            // Line format: type(name);x,y!arrow, where arrow is -1 for hull blocks. Positions use
+            // '.' as the decimal mark in every culture, so the ',' stays the only separator.
+            writer.WriteLine(type + '(' + go.name + ");" + go.transform.position.x.ToString(CultureInfo.InvariantCulture) + ','+ go.transform.position.y.ToString(CultureInfo.InvariantCulture) + '!' + rotation);
         }
         writer.Close();
     }
@@ -405,16 +403,16 @@ public class BuilderWorkshopController : MonoBehaviour
         {
             aud.PlayOneShot(audioClips[5]);
         }
-        // Resets the inventory to 99 each before loading counts the blocks down.
-        ClearCanvas(false);
-        
         if (rocketName == string.Empty)
         {
             rocketName = GameObject.Find("TextMeshPro - InputField").GetComponent<TMP_InputField>().text;
         }
 
         string path = folderPath + rocketName + ".txt";
-        StreamReader reader = new StreamReader(path);
+        using StreamReader reader = new StreamReader(path);
+        // Resets the inventory to 99 each before loading counts the blocks down; only once the
+        // file is open, so a missing file leaves the canvas as it was.
+        ClearCanvas(false);
         GameObject.Find("TextMeshPro - InputField").GetComponent<TMP_InputField>().text = reader.ReadLine();
         while (!reader.EndOfStream)
         {
@@ -426,8 +424,8 @@ public class BuilderWorkshopController : MonoBehaviour
             int startIndex4 = curLine.IndexOf("!");
             // Type digits: 0 hull, 1 light hull, 2 thruster, 3 burster.
             int type = int.Parse(curLine.Substring(0,startIndex1));
-            float x = float.Parse(curLine.Substring(startIndex2+1,startIndex3-startIndex2-1));
-            float y = float.Parse(curLine.Substring(startIndex3+1,startIndex4-startIndex3-1));
+            float x = float.Parse(curLine.Substring(startIndex2+1,startIndex3-startIndex2-1), CultureInfo.InvariantCulture);
+            float y = float.Parse(curLine.Substring(startIndex3+1,startIndex4-startIndex3-1), CultureInfo.InvariantCulture);
             int keybind = int.Parse(curLine.Substring(startIndex4+1));
             switch (type)
             {

@@ -37,7 +37,8 @@ public abstract class Play : IDisposable
     {
         if (autosave.Length > 0)
         {
-            File.WriteAllLines("Autosave.txt", autosave);
+            Directory.CreateDirectory("SavedRockets");
+            File.WriteAllLines("SavedRockets/Autosave.txt", autosave);
         }
         Game.Start(scene);
     }

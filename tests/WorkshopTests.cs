@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using TMPro;
 using UnityEngine;
@@ -81,13 +82,17 @@ public class WorkshopTests : Play
     }
 
     [Fact]
-    public void SavingWritesTheNameAndABlockALineAndLoadingRebuildsTheCanvas()
+    public void SavingWritesTheNameAndABlockALineInAnyCultureAndLoadingRebuildsTheCanvas()
     {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        // A culture that writes ',' as the decimal mark.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Start("workshop", "Apollo", "0(HullCube);0,0!-1", "1(LightHullCube);1,0!-1", "3(BursterCube);0,-0.5!3");
         Run("", "type Gemini", "F2");
-        Assert.Equal(new[] { "Gemini", "0(HullCube);0,0!-1", "1(LightHullCube);1,0!-1", "3(BursterCube);0,-0.5!3" }, File.ReadAllLines("Gemini.txt"));
+        Assert.Equal(new[] { "Gemini", "0(HullCube);0,0!-1", "1(LightHullCube);1,0!-1", "3(BursterCube);0,-0.5!3" }, File.ReadAllLines("SavedRockets/Gemini.txt"));
 
         Run("F1", "", "type Gemini", "F3", "");
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal("Gemini", Name);
         Assert.Equal(new[] { "98", "98", "99", "98" }, new[] { Count(0), Count(1), Count(2), Count(3) });
         Transform burster = Find("BursterCube").transform;
@@ -96,6 +101,8 @@ public class WorkshopTests : Play
 
         Run("type Nobody", "F3", "");
         Assert.Contains("FileNotFoundException", Said.Substring(Said.IndexOf("[sound] save")));
+        Assert.NotNull(Find("BursterCube"));
+        Assert.Equal("98", Count(0));
         Run("Mouse0 14,6", "Mouse0 1,1", "1,1");
         Assert.NotNull(Find("HullCube"));
     }
@@ -119,7 +126,7 @@ public class WorkshopTests : Play
         Assert.NotNull(Find("Tray"));
 
         Run("Mouse0 14,2", "Mouse0 0,0", "0,0", "Return", "");
-        Assert.Equal(new[] { string.Empty, "1(LightHullCube);0,0!-1" }, File.ReadAllLines("Autosave.txt"));
+        Assert.Equal(new[] { string.Empty, "1(LightHullCube);0,0!-1" }, File.ReadAllLines("SavedRockets/Autosave.txt"));
         Assert.NotNull(Find("Rocketship"));
         Assert.Null(Find("Tray"));
 
@@ -138,7 +145,7 @@ public class WorkshopTests : Play
         Assert.NotNull(Find("Save Tooltip"));
         Run("type Mercury", "release Save");
         Assert.Null(Find("Save Tooltip"));
-        Assert.True(File.Exists("Mercury.txt"));
+        Assert.True(File.Exists("SavedRockets/Mercury.txt"));
         Run("Escape");
         Assert.True(Engine.Quitting);
     }

@@ -50,7 +50,8 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string dataPath => AppContext.BaseDirectory;
+        // A player's data folder lies beside it; the current folder stands for the player's.
+        public static string dataPath => System.IO.Path.Combine(Environment.CurrentDirectory, "Game_Data");
         public static void Quit()
         {
             Engine.quitting = true;
