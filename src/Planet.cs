@@ -8,6 +8,7 @@ public class Planet : MonoBehaviour
     void Start()
     {
         currentPos = transform.position;
+        lastPos = currentPos;
     }
 
     // Update is called once per frame
@@ -22,7 +23,7 @@ public class Planet : MonoBehaviour
     /// </summary>
     public Vector3 GetSnag()
     {
-        // Zero in the first frame, because lastPos is only set in Update.
+        // Zero in the first frame, because Start sets lastPos to the same position.
         Vector3 snag = currentPos - lastPos;
         return snag;
     }
