@@ -245,7 +245,7 @@ public class AutotypingText : MonoBehaviour
                     {
                         spacesToBeAdded = "#" + spacesToBeAdded;
                     }
-                    returnString += spacesToBeAdded + ' ' + currentWord + ' ';
+                    returnString += spacesToBeAdded + currentWord + ' ';
                     extraSpace += spacesToBeAdded.Length;
                 }
                 else

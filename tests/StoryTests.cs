@@ -96,7 +96,7 @@ public class StoryTests : Play
         Run("T", "");
         Until(() => Typed.EndsWith(">"));
         // "test," would cross column 37, so it is padded onto the next line.
-        Assert.Equal("Hello there! This is something of a   test, you see. >", Typed);
+        Assert.Equal("Hello there! This is something of a  test, you see. >", Typed);
         Read(4);
         Assert.Null(Box);
         Run("T", "", "T", "");
