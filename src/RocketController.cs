@@ -263,10 +263,10 @@ public class RocketController : MonoBehaviour
         }
 
         //slow down (friction)
-        rb.velocity = Vector3.ClampMagnitude(rb.velocity, rb.velocity.magnitude - friction * Time.deltaTime);
-        // Both clamps shrink speed by friction units per second. Example: friction 1, deltaTime
-        // 0.02, speed 3 gives 2.98.
-        rb.angularVelocity = Vector3.ClampMagnitude(rb.angularVelocity, rb.angularVelocity.magnitude - friction * Time.deltaTime);
+        rb.velocity = Vector3.ClampMagnitude(rb.velocity, Mathf.Max(0, rb.velocity.magnitude - friction * Time.deltaTime));
+        // Both clamps shrink speed by friction units per second, down to zero. Example: friction
+        // 1, deltaTime 0.02, speed 3 gives 2.98.
+        rb.angularVelocity = Vector3.ClampMagnitude(rb.angularVelocity, Mathf.Max(0, rb.angularVelocity.magnitude - friction * Time.deltaTime));
 
         if (Input.GetKeyDown(KeyCode.I))
         {
@@ -304,13 +304,13 @@ public class RocketController : MonoBehaviour
     }
     /// <summary>
     /// Maps a cube's local z rotation to a push direction in rocket space. Only 0, 90, 180 and 270
-    /// (after rounding to whole degrees) push. Any other angle gives zero force, but the cube still
+    /// (after rounding to whole degrees, 360 counting as 0) push. Any other angle gives zero force, but the cube still
     /// animates and plays sound.
     /// </summary>
     private Vector3 GetForceDir(GameObject cube)
     {
         // localEulerAngles reads back in 0..360, so a cube set to -90 lands in case 270.
-        switch (Mathf.RoundToInt(cube.transform.localEulerAngles.z))
+        switch (Mathf.RoundToInt(cube.transform.localEulerAngles.z) % 360)
         {
             case 0:
                 return transform.up;
