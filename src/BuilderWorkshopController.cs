@@ -377,17 +377,17 @@ public class BuilderWorkshopController : MonoBehaviour
             switch (go.name)
             {
                 case "HullCube":
-                    type = '0'.ToString ();
+                    type = "0";
                     break;
                 case "LightHullCube":
-                    type = '1'.ToString ();
+                    type = "1";
                     break;
                 case "ThrusterCube":
-                    type = '2'.ToString ();
+                    type = "2";
                     rotation = go.transform.GetChild (1).GetComponent<ArrowKeyEditor> ().arrowSetting;
                     break;
                 case "BursterCube":
-                    type = '3'.ToString ();
+                    type = "3";
                     rotation = go.transform.GetChild (1).GetComponent<ArrowKeyEditor> ().arrowSetting;
                     break;
             }
