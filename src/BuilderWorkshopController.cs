@@ -418,15 +418,15 @@ public class BuilderWorkshopController : MonoBehaviour
         {
             string curLine = reader.ReadLine();
 
-            int startIndex1 = curLine.IndexOf("(");
-            int startIndex2 = curLine.IndexOf(";");
-            int startIndex3 = curLine.IndexOf(",");
-            int startIndex4 = curLine.IndexOf("!");
+            int parenIndex = curLine.IndexOf("(");
+            int semicolonIndex = curLine.IndexOf(";");
+            int commaIndex = curLine.IndexOf(",");
+            int bangIndex = curLine.IndexOf("!");
             // Type digits: 0 hull, 1 light hull, 2 thruster, 3 burster.
-            int type = int.Parse(curLine.Substring(0,startIndex1));
-            float x = float.Parse(curLine.Substring(startIndex2+1,startIndex3-startIndex2-1), CultureInfo.InvariantCulture);
-            float y = float.Parse(curLine.Substring(startIndex3+1,startIndex4-startIndex3-1), CultureInfo.InvariantCulture);
-            int keybind = int.Parse(curLine.Substring(startIndex4+1));
+            int type = int.Parse(curLine.Substring(0,parenIndex));
+            float x = float.Parse(curLine.Substring(semicolonIndex+1,commaIndex-semicolonIndex-1), CultureInfo.InvariantCulture);
+            float y = float.Parse(curLine.Substring(commaIndex+1,bangIndex-commaIndex-1), CultureInfo.InvariantCulture);
+            int keybind = int.Parse(curLine.Substring(bangIndex+1));
             switch (type)
             {
                 case 0:
