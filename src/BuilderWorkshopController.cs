@@ -313,33 +313,33 @@ public class BuilderWorkshopController : MonoBehaviour
             {
                 // Each block's data is stored as a component on this object, which is kept across
                 // the scene load.
-                ExportInstance temp = gameObject.AddComponent<ExportInstance>();
+                ExportInstance instance = gameObject.AddComponent<ExportInstance>();
                 if (go.name == "HullCube")
                 {
                     // These type numbers differ from the save file's: here light hull is 2 and
                     // thruster 1.
-                    temp.type = 0;
+                    instance.type = 0;
                 }
                 if(go.name == "ThrusterCube")
                 {
-                    temp.type = 1;
+                    instance.type = 1;
                     // Rotation is read from the block, but placed blocks are created with identity
                     // rotation, so the direction is carried by keybind.
-                    temp.rot = go.transform.localEulerAngles.z;
-                    temp.keybind = go.transform.GetChild(1).GetComponent<ArrowKeyEditor>().arrowSetting;
+                    instance.rot = go.transform.localEulerAngles.z;
+                    instance.keybind = go.transform.GetChild(1).GetComponent<ArrowKeyEditor>().arrowSetting;
                 } 
                 if (go.name == "LightHullCube")
                 {
-                    temp.type = 2;
+                    instance.type = 2;
                 }
                 if (go.name == "BursterCube")
                 {
-                    temp.type = 3;
-                    temp.rot = go.transform.localEulerAngles.z;
-                    temp.keybind = go.transform.GetChild(1).GetComponent<ArrowKeyEditor>().arrowSetting;
+                    instance.type = 3;
+                    instance.rot = go.transform.localEulerAngles.z;
+                    instance.keybind = go.transform.GetChild(1).GetComponent<ArrowKeyEditor>().arrowSetting;
                 }
-                temp.x = go.transform.position.x;
-                temp.y = go.transform.position.y;
+                instance.x = go.transform.position.x;
+                instance.y = go.transform.position.y;
             }
             SaveRocket("Autosave", false);
             SceneManager.LoadScene("space",LoadSceneMode.Single);
