@@ -164,6 +164,5 @@ public class RocketInstantiator : MonoBehaviour
         rocket.GetComponent<Rigidbody>().mass = mass;
 
         controller.Bootup();
-        Transform spawnPlanet = rocket.transform.GetChild(0);
     }
 }
