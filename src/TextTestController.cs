@@ -29,8 +29,8 @@ public class TextTestController : MonoBehaviour
     }
     private void CreateTextBox(string[] script)
     {
-        GameObject nTextBox = Instantiate(textBox, GameObject.Find("Canvas").transform);
-        AutotypingText writer = nTextBox.GetComponent<AutotypingText>();
+        GameObject newTextBox = Instantiate(textBox, GameObject.Find("Canvas").transform);
+        AutotypingText writer = newTextBox.GetComponent<AutotypingText>();
         writer.StartScript(script);
     }
 }
