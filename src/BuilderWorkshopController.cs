@@ -453,7 +453,6 @@ public class BuilderWorkshopController : MonoBehaviour
                     break;
             }
         }
-        reader.Close();
     }
     /// <summary>
     /// Hull weighs 1 and light hull 0.25; thrusters and bursters add nothing. For example 4 hull
