@@ -304,8 +304,8 @@ public class RocketController : MonoBehaviour
     }
     /// <summary>
     /// Maps a cube's local z rotation to a push direction in rocket space. Only 0, 90, 180 and 270
-    /// (after rounding to whole degrees, 360 counting as 0) push. Any other angle gives zero force, but the cube still
-    /// animates and plays sound.
+    /// (after rounding to whole degrees, 360 counting as 0) push. Any other angle gives zero force,
+    /// but the cube still animates and plays sound.
     /// </summary>
     private Vector3 GetForceDir(GameObject cube)
     {
